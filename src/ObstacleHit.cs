@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ObstacleHit : MonoBehaviour
+{
+    void OnCollisionEnter()
+    {
+        GameState.instance.OnDead();
+    }
+}
