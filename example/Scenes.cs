@@ -19,7 +19,7 @@ public static class Scenes
     // A press of a UI button: calls the public method of that name of the scene's script that has one.
     public static void Click(string method)
     {
-        foreach (MonoBehaviour script in Scripts<MonoBehaviour>())
+        foreach (MonoBehaviour script in Engine.Active<MonoBehaviour>())
         {
             MethodInfo handler = script.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public);
             if (handler != null)
@@ -34,22 +34,17 @@ public static class Scenes
     public static string Status()
     {
         string status = "[" + Engine.ActiveScene + "]";
-        foreach (DummyScript player in Scripts<DummyScript>())
+        foreach (DummyScript player in Engine.Active<DummyScript>())
         {
-            AudioSource music = Scripts<AudioSource>().First();
+            AudioSource music = Engine.Active<AudioSource>().First();
             status += " player " + player.transform.position + string.Format(" y-angle {0:F1}", player.transform.rotation.eulerAngles.y)
                 + (music.isPlaying ? string.Format(" music {0:F2}s", music.time) : " music stopped");
         }
-        foreach (Text text in Scripts<Text>())
+        foreach (Text text in Engine.Active<Text>())
         {
             status += " | " + text.text;
         }
         return status;
-    }
-
-    static IEnumerable<T> Scripts<T>()
-    {
-        return Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<T>()).ToList();
     }
 
     // Sets a [SerializeField] private field by name, as Unity's scene loading does.

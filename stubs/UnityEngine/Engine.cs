@@ -97,7 +97,8 @@ namespace UnityEngine
             }
         }
 
-        static List<T> Active<T>()
+        // The components of type T on the scene's active objects.
+        public static List<T> Active<T>()
         {
             return s_objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<T>()).ToList();
         }
