@@ -85,7 +85,7 @@ public static class Scenes
         moves.StrafeSpeed = 2;
         moves.BigTurnAmount = 30;
         moves.ClockCooldown = 0.5f;
-        moves.DriftTurnAmount = 0; // a force along the raft's own y: with no gravity here it would lift the raft for good
+        moves.DriftTurnAmount = 10;
         Jump jump = player.AddComponent<Jump>();
         jump.InitialUpVel = 10;
         jump.UpVelMul = 0.95f;

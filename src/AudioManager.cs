@@ -17,7 +17,7 @@ public class AudioManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (m_music.time >= m_wavesTheme.length)
+        if (!m_music.isPlaying)
         {
             m_music.time = 5.581f;
             m_music.Play();
@@ -27,5 +27,6 @@ public class AudioManager : MonoBehaviour
     public void StopMusic()
     {
         m_music.Stop();
+        enabled = false;
     }
 }

@@ -96,12 +96,12 @@ public class InputMoves : MonoBehaviour
             if (bRClock)
             {
                 rb.AddForce(sideVec * speed);
-                rb.AddRelativeForce(new Vector3(0, DriftTurnAmount, 0));
+                rb.AddRelativeTorque(new Vector3(0, DriftTurnAmount, 0));
             }
             if (bAntiClock)
             {
                 rb.AddForce(sideVec * -speed);
-                rb.AddRelativeForce(new Vector3(0, -DriftTurnAmount, 0));
+                rb.AddRelativeTorque(new Vector3(0, -DriftTurnAmount, 0));
             }
         }
     }

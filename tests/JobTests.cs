@@ -330,16 +330,16 @@ public class JobTests
     {
         Rigidbody body = Play().GetComponent<Rigidbody>();
         Circle(1, "Left", "Right");
-        Assert.True(body.angularVelocity.y > 0);
+        Assert.True(body.angularVelocity.y > 0 && body.velocity.x == 0);
         Settle(body);
         Circle(-1, "Left", "Right");
-        Assert.True(body.angularVelocity.y < 0);
+        Assert.True(body.angularVelocity.y < 0 && body.velocity.x == 0);
         Settle(body);
         Circle(1, "Right");
-        Assert.True(body.velocity.x > 0 && body.angularVelocity.y == 0);
+        Assert.True(body.velocity.x > 0 && body.velocity.y == 0 && body.angularVelocity.y > 0);
         Settle(body);
         Circle(-1, "Left");
-        Assert.True(body.velocity.x < 0 && body.angularVelocity.y == 0);
+        Assert.True(body.velocity.x < 0 && body.velocity.y == 0 && body.angularVelocity.y < 0);
     }
 
     [Fact]
@@ -349,7 +349,7 @@ public class JobTests
         Circle(1, "Left");
         Assert.Equal(0, body.angularVelocity.y);
         Circle(1, "Right");
-        Assert.True(body.angularVelocity.y > 0);
+        Assert.True(body.angularVelocity.y > 0 && body.velocity.x == 0);
         Settle(body);
         Sticks(new[] { "Right" }, ("Y", -1), ("Y", 1), ("X", 1), ("Y", 1), ("X", -1));
         Assert.Equal(0, body.velocity.x);

@@ -14,11 +14,6 @@ namespace UnityEngine
             velocity = velocity + force * Time.deltaTime;
         }
 
-        public void AddRelativeForce(Vector3 force)
-        {
-            AddForce(transform.rotation * force);
-        }
-
         public void AddRelativeTorque(Vector3 torque)
         {
             angularVelocity = angularVelocity + transform.rotation * torque * Time.deltaTime;
@@ -87,6 +82,10 @@ namespace UnityEngine
             if (isPlaying)
             {
                 time += Time.deltaTime;
+                if (time >= clip.length)
+                {
+                    Stop();
+                }
             }
         }
     }

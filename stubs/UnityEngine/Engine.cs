@@ -105,7 +105,7 @@ namespace UnityEngine
 
         static void Send(IEnumerable<MonoBehaviour> scripts, string message)
         {
-            foreach (MonoBehaviour script in scripts.Where(s => s.m_started))
+            foreach (MonoBehaviour script in scripts.Where(s => s.m_started && s.enabled))
             {
                 Send(script, message);
             }
